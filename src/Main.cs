@@ -60,13 +60,13 @@ public class Main : MonoBehaviour
         {
             LoadAllDifferentHybridAssemblyByBundle();
         }
-        LoadMetadataForAOTAssemblyByBundle();
+        LoadMetadataForAOTAssembly();
 #else
         LoadGlobalVolume();
-        assemblyLoader = new AssemblyLoader("GameLauncher");
-        LauncherHelper.Instance.dictAssemblyLoader.Add("GameLauncher", assemblyLoader);
         LoadMetadataForAOTAssembly();
 #endif
+        assemblyLoader = new AssemblyLoader("GameLauncher");
+        LauncherHelper.Instance.dictAssemblyLoader.Add("GameLauncher", assemblyLoader);
         LauncherHelper.Instance.CheckAndDeleteOldUpdateRes();
         LauncherHelper.Instance.SendBuryPoint("Start_LoadLauncher");
         InitHotUpdateManager();
@@ -154,8 +154,8 @@ public class Main : MonoBehaviour
 		new AssemblyLoader("protocol");
 		new AssemblyLoader("protocol1");
 		new AssemblyLoader("SocketSerializer");
-        LauncherHelper.Instance.dictAssemblyLoader.Add("GameData", new AssemblyLoader("GameData"));
-        LauncherHelper.Instance.dictAssemblyLoader.Add("BattleLogic", new AssemblyLoader("BattleLogic"));
+        LauncherHelper.Instance.dictAssemblyLoader["GameData"] = new AssemblyLoader("GameData");
+        LauncherHelper.Instance.dictAssemblyLoader["BattleLogic"] = new AssemblyLoader("BattleLogic");
     }
 
     private void LoadGlobalVolume()

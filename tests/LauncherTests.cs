@@ -54,6 +54,9 @@ public class LauncherTests : EngineTest
 #if !UNITY_WEBGL
 		Assert.Contains("URP_VolumeManager", Names(volume));
 #endif
+#if UNITY_WEBGL
+		Assert.Contains("LoadOriginalDifferentialHybridAssembly ClientUI OK", logs);
+#endif
 		Assert.Contains("GameInstanceComp", Names(GameObject.Find("HotUpdateMain")));
 		Assert.Contains("SendBuryPoint Start_LoadLauncher", logs);
 		Assert.True(File.Exists(Path.Combine(persistentDir, "updateversion.txt")));
@@ -78,7 +81,21 @@ public class LauncherTests : EngineTest
 
 		Assert.Equal("Transform, GameInstanceComp, BRIRATORGameAppComp, BRIRATORGameUIComp", string.Join(", ", Names(GameObject.Find("HotUpdateMain"))));
 		Assert.Single(logs, "GameInstance SetLaunchFinish");
-		Assert.Subset(LauncherHelper.Instance.dictAssemblyLoader.Keys.ToHashSet(), new[] { "GameLauncher", "BRIRATORClient", "ClientUI", "GameData", "BattleLogic" }.ToHashSet());
+		Assert.Subset(LauncherHelper.Instance.dictAssemblyLoader.Keys.ToHashSet(), new[] { "GameLauncher", "BRIRATORClient", "ClientUI",
+#if !UNITY_WEBGL
+			"GameData", "BattleLogic",
+#endif
+		}.ToHashSet());
+	}
+
+	[Fact]
+	public void StartGameAppAfterTheLaunchStartsTheAppAndTheUI()
+	{
+		Launch(5);
+
+		GameObject.Find("Main").GetComponent<Main>().StartGameApp();
+
+		Assert.Equal(new[] { "BRIRATORGameApp Initialize", "BRIRATORGameApp StartGame", "BRIRATORGameUI Initialize", "BRIRATORGameUI StartGame" }, logs.Where(l => l.StartsWith("BRIRATORGame")));
 	}
 
 	[Fact]
@@ -115,6 +132,18 @@ public class LauncherTests : EngineTest
 		File.WriteAllBytes(hotfix + "OriginalMetaVersions/GameData.mv.bytes", new byte[1]);
 
 		Main.LoadAllDifferentHybridAssembly();
+
+		Assert.Contains("LoadDifferentialHybridAssembly GameData OK", logs);
+		Assert.Contains("LoadOriginalDifferentialHybridAssembly ClientUI OK", logs);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void LoadAllDifferentHybridAssemblyByBundleTakesUpdateBundlesElseTheOriginals()
+	{
+		HotUpdateBundles("GameData", "GameData.dll.bytes");
+
+		Main.LoadAllDifferentHybridAssemblyByBundle();
 
 		Assert.Contains("LoadDifferentialHybridAssembly GameData OK", logs);
 		Assert.Contains("LoadOriginalDifferentialHybridAssembly ClientUI OK", logs);
