@@ -11,12 +11,10 @@ public class WwiseEvent : MonoBehaviour
     private uint playingId;
     void Awake()
     {
-        // When is3DAudio is false nothing is created here, so the enable, disable and destroy
-        // calls get a null loader.
+        assemblyLoader = new AssemblyLoader("BRIRATORClient");
+        wwiseManager = assemblyLoader.InvokeStaticMethod("WwiseManager", "GetInstance", null);
         if (is3DAudio)
         {
-            assemblyLoader = new AssemblyLoader("BRIRATORClient");
-            wwiseManager = assemblyLoader.InvokeStaticMethod("WwiseManager", "GetInstance", null);
             wwiseEmitter = assemblyLoader.InvokeMethod("WwiseManager", "SpawnEmitter", wwiseManager, new object[] { "emitter", transform });
         }
     }
