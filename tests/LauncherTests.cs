@@ -53,8 +53,7 @@ public class LauncherTests : EngineTest
 
 #if !UNITY_WEBGL
 		Assert.Contains("URP_VolumeManager", Names(volume));
-#endif
-#if UNITY_WEBGL
+#else
 		Assert.Contains("LoadOriginalDifferentialHybridAssembly ClientUI OK", logs);
 #endif
 		Assert.Contains("GameInstanceComp", Names(GameObject.Find("HotUpdateMain")));
