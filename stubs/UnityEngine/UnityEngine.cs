@@ -295,23 +295,18 @@ namespace UnityEngine
 	{
 		public static void RunFrame()
 		{
-			foreach (var component in ActiveComponents().Where(c => !c.started))
+			foreach (var component in Object.FindObjectsOfType<Component>().Where(c => !c.started))
 			{
 				component.started = true;
 				component.Send("Start");
 			}
 			foreach (string message in new[] { "Update", "LateUpdate", "OnGUI" })
 			{
-				foreach (var component in ActiveComponents().Where(c => c.started))
+				foreach (var component in Object.FindObjectsOfType<Component>().Where(c => c.started))
 				{
 					component.Send(message);
 				}
 			}
-		}
-
-		private static Component[] ActiveComponents()
-		{
-			return GameObject.scene.Where(go => go.activeSelf).SelectMany(go => go.components).ToArray();
 		}
 	}
 }
