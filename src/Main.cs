@@ -182,6 +182,10 @@ public class Main : MonoBehaviour
             var assembly = AOTGenericReferences.PatchedAOTAssemblyList[i];
             var assemblyName = assembly.Replace(".dll", "");
             AssetBundle bundle = AssetBundle.LoadFromFile(LauncherHelper.Instance.GetFilePath(string.Format("{0}.unity3d", assemblyName.ToLower())).Replace("/gamecode/", "/gamecode/aot/").Replace("file:///", ""));
+            if (bundle == null)
+            {
+                continue;
+            }
             var ab = bundle.LoadAsset<TextAsset>(assemblyName);
             RuntimeApi.LoadMetadataForAOTAssembly(ab.bytes, HybridCLR.HomologousImageMode.SuperSet);
             bundle.Unload(true);
@@ -324,11 +328,14 @@ public class Main : MonoBehaviour
         AssetBundle mvCurrentAB = AssetBundle.LoadFromFile($"{LauncherHelper.strPersistentDir}gamecode/hotfix/{assemblyNameLower}.mv.unity3d");
 		AssetBundle mvOrgAB = AssetBundle.LoadFromFile(orgMVPath);
         TextAsset dllAsset = dllAB.LoadAsset<TextAsset>($"{assemblyName}.dll.bytes");
-        TextAsset mvCurrentAsset = mvCurrentAB.LoadAsset<TextAsset>($"{assemblyName}.mv.bytes");
-        TextAsset mvOrgAsset = mvOrgAB.LoadAsset<TextAsset>($"{assemblyName}.mv.bytes");
+        TextAsset mvCurrentAsset = mvCurrentAB?.LoadAsset<TextAsset>($"{assemblyName}.mv.bytes");
+        TextAsset mvOrgAsset = mvOrgAB?.LoadAsset<TextAsset>($"{assemblyName}.mv.bytes");
         if (dllAsset == null || mvCurrentAsset == null || mvOrgAsset == null)
         {
             Debug.LogError($"LoadDifferentialHybridAssembly {assemblyName} failed, (has dll: {dllAsset != null}, has current mv: {mvCurrentAsset != null}, has org mv: {mvOrgAsset != null})");
+            dllAB.UnloadAsync(true);
+            mvCurrentAB?.UnloadAsync(true);
+            mvOrgAB?.UnloadAsync(true);
             return;
         }
 
