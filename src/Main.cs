@@ -22,13 +22,13 @@ public class ReporterGUI : MonoBehaviour
 public class Main : MonoBehaviour
 {
     private AssemblyLoader assemblyLoader;
-    private object mainClass;
+    private object gameInstance;
 
     private AssemblyLoader tssgclient_loader;
     private object briratorGameApp;
 
 	private AssemblyLoader ui_loader;
-	private object briratorCameUI;
+	private object briratorGameUI;
 
 	private bool isGameLaunchFinish = false;
 	private static string[] frameworkAssemblies = new[]
@@ -39,7 +39,7 @@ public class Main : MonoBehaviour
 		"ResUpdate",
 	};
 
-	private static string[] brigeAssemblies = new[]
+	private static string[] bridgeAssemblies = new[]
 	{
 		"SceneBridge",
 		"EffectBridge",
@@ -75,12 +75,12 @@ public class Main : MonoBehaviour
 	private GameObject hotUpdateMainObj;
 	private void InitHotUpdateManager()
 	{
-        Type adGameManager = assemblyLoader.AssemblyGetType("GameInstanceComp");
+        Type gameInstanceClass = assemblyLoader.AssemblyGetType("GameInstanceComp");
 		hotUpdateMainObj = new GameObject("HotUpdateMain");
 		GameObject.DontDestroyOnLoad(hotUpdateMainObj);
-		if (adGameManager != null)
+		if (gameInstanceClass != null)
 		{
-			hotUpdateMainObj.AddComponent(adGameManager);
+			hotUpdateMainObj.AddComponent(gameInstanceClass);
 		}
     }
 
@@ -116,9 +116,9 @@ public class Main : MonoBehaviour
 		
 	void InitGameStartManager()
 	{
-		Type adGameManager = assemblyLoader.AssemblyGetType("GameInstanceComp");
-		GameObject adGameInts = new GameObject("HotUpdateMain");
-		GameObject.DontDestroyOnLoad(adGameInts);
+		Type gameInstanceClass = assemblyLoader.AssemblyGetType("GameInstanceComp");
+		GameObject gameInstanceObj = new GameObject("HotUpdateMain");
+		GameObject.DontDestroyOnLoad(gameInstanceObj);
 		LoadGameAssembly();
 		tssgclient_loader = new AssemblyLoader("BRIRATORClient");
 		LauncherHelper.Instance.dictAssemblyLoader.Add("BRIRATORClient", tssgclient_loader);
@@ -127,17 +127,17 @@ public class Main : MonoBehaviour
 		Type briratorGameAppClass = tssgclient_loader.AssemblyGetType("BRIRATORClient.BRIRATORGameAppComp");
 		Type briratorGameUIClass = ui_loader.AssemblyGetType("BRIRATORClient.BRIRATORGameUIComp");
 
-		if (adGameManager != null)
+		if (gameInstanceClass != null)
 		{
-			adGameInts.AddComponent(adGameManager);
+			gameInstanceObj.AddComponent(gameInstanceClass);
 		}
 		if (briratorGameAppClass != null)
 		{
-			adGameInts.AddComponent(briratorGameAppClass);
+			gameInstanceObj.AddComponent(briratorGameAppClass);
 		}
 		if (briratorGameUIClass != null)
 		{
-			adGameInts.AddComponent(briratorGameUIClass);
+			gameInstanceObj.AddComponent(briratorGameUIClass);
 		}
 	}
 
@@ -160,15 +160,15 @@ public class Main : MonoBehaviour
 
     private void LoadGlobalVolume()
     {
-        var globalVolumen = GameObject.Find("GlobalVolume");
-        if (globalVolumen == null)
+        var globalVolume = GameObject.Find("GlobalVolume");
+        if (globalVolume == null)
         {
             Debug.LogError("<Main> GlobalVolume is null, Please Check");
             return;
         }
         AssemblyLoader loader = new AssemblyLoader("SceneBridge");
         Type volumeMgrType = loader.AssemblyGetType("URP_VolumeManager");
-        globalVolumen.AddComponent(volumeMgrType);
+        globalVolume.AddComponent(volumeMgrType);
         new AssemblyLoader("ProjectScene");
         new AssemblyLoader("EffectBridge");
         new AssemblyLoader("ProjectEffect");
@@ -199,9 +199,9 @@ public class Main : MonoBehaviour
 		{
 			LoadDifferentHybridAssembly(frameworkAssemblies[i]);
 		}
-		for (int i = 0; i < brigeAssemblies.Length; i++)
+		for (int i = 0; i < bridgeAssemblies.Length; i++)
 		{
-			LoadDifferentHybridAssembly(brigeAssemblies[i]);
+			LoadDifferentHybridAssembly(bridgeAssemblies[i]);
 		}
 		LoadDifferentHybridAssembly("ProjectScene");
         LoadDifferentHybridAssembly("ProjectEffect");
@@ -223,9 +223,9 @@ public class Main : MonoBehaviour
         {
             LoadDifferentHybridAssemblyByBundle(frameworkAssemblies[i]);
         }
-        for (int i = 0; i < brigeAssemblies.Length; i++)
+        for (int i = 0; i < bridgeAssemblies.Length; i++)
         {
-            LoadDifferentHybridAssemblyByBundle(brigeAssemblies[i]);
+            LoadDifferentHybridAssemblyByBundle(bridgeAssemblies[i]);
         }
         LoadDifferentHybridAssemblyByBundle("ProjectScene");
         LoadDifferentHybridAssemblyByBundle("ProjectEffect");
@@ -246,9 +246,9 @@ public class Main : MonoBehaviour
         {
             LoadDifferentHybridAssemblyByBundle(frameworkAssemblies[i]);
         }
-        for (int i = 0; i < brigeAssemblies.Length; i++)
+        for (int i = 0; i < bridgeAssemblies.Length; i++)
         {
-            LoadDifferentHybridAssemblyByBundle(brigeAssemblies[i]);
+            LoadDifferentHybridAssemblyByBundle(bridgeAssemblies[i]);
         }
         LoadDifferentHybridAssemblyByBundle("GameLauncher");
     }
@@ -370,11 +370,11 @@ public class Main : MonoBehaviour
 		}
 		if (ui_loader != null)
 		{
-			briratorCameUI = ui_loader.CreateInstance("BRIRATORClient.BRIRATORGameUI");
-			if (briratorCameUI != null)
+			briratorGameUI = ui_loader.CreateInstance("BRIRATORClient.BRIRATORGameUI");
+			if (briratorGameUI != null)
 			{
-				ui_loader.InvokeMethod("BRIRATORClient.BRIRATORGameUI", "Initialize", briratorCameUI);
-				ui_loader.InvokeMethod("BRIRATORClient.BRIRATORGameUI", "StartGame", briratorCameUI);
+				ui_loader.InvokeMethod("BRIRATORClient.BRIRATORGameUI", "Initialize", briratorGameUI);
+				ui_loader.InvokeMethod("BRIRATORClient.BRIRATORGameUI", "StartGame", briratorGameUI);
 			}
 		}
 	}
@@ -388,13 +388,13 @@ public class Main : MonoBehaviour
             System.Reflection.FieldInfo fieldInfo = assemblyLoader.GetField("GameInstance", "IsUpdateFinsh");
 			if (fieldInfo != null)
 			{
-				if (mainClass == null)
+				if (gameInstance == null)
 				{
-					mainClass = assemblyLoader.InvokeStaticMethod("GameInstance", "Instance", null);
+					gameInstance = assemblyLoader.InvokeStaticMethod("GameInstance", "Instance", null);
 				}
-				if ((bool)fieldInfo.GetValue(mainClass))
+				if ((bool)fieldInfo.GetValue(gameInstance))
 				{
-					assemblyLoader.InvokeMethod("GameInstance", "SetLaunchFinish", mainClass);
+					assemblyLoader.InvokeMethod("GameInstance", "SetLaunchFinish", gameInstance);
                     InitAfterHotUpdateGameStartManager();
                     isGameLaunchFinish = true;
 				}
