@@ -186,8 +186,7 @@ public class Main : MonoBehaviour
             {
                 continue;
             }
-            var ab = bundle.LoadAsset<TextAsset>(assemblyName);
-            RuntimeApi.LoadMetadataForAOTAssembly(ab.bytes, HybridCLR.HomologousImageMode.SuperSet);
+            RuntimeApi.LoadMetadataForAOTAssembly(bundle.LoadAsset<TextAsset>(assemblyName).bytes, HomologousImageMode.SuperSet);
             bundle.Unload(true);
         }
     }
