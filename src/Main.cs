@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using HybridCLR;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class ReporterGUI : MonoBehaviour
 {

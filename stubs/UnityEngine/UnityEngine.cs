@@ -310,10 +310,3 @@ namespace UnityEngine
 		}
 	}
 }
-
-namespace UnityEngine.Networking
-{
-	public class UnityWebRequest
-	{
-	}
-}
